@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.OracleClient;
 using WPFExcelReport;
 using OBVEZO.DataBase.Tools;
+using ObvezoDB;
 
 
 
@@ -472,6 +473,7 @@ namespace Obvezo.Tools
             string strInputFiled;
             int strLength=1;
             string strDef = dwRule["DEFAULT"].ToString();
+            strLength = Convert.ToInt16(dwRule["DATALENGTH"].ToString());
             try
             {
                 dwData = GetDataRow(dwData, tbData, exttb);
@@ -483,7 +485,6 @@ namespace Obvezo.Tools
                 return Value_Out;
             }
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
-            strLength = Convert.ToInt16(dwRule["DATALENGTH"].ToString());
             if (dwData.Table.Columns.Contains(strInputFiled))
             {
                 Value_Out = dwData[strInputFiled].ToString().PadRight(100, ' ');
@@ -1106,7 +1107,7 @@ namespace Obvezo.Tools
                from dwExt in dtInput.AsEnumerable()
                where dwExt[strtemp1].ToString() == strRow 
                select dwExt;
-           strOutFiled = rowsdat.CopyToDataTable().Rows.Count.ToString();
+           strOutFiled = rowsdat.Count().ToString();
           
            return strOutFiled;
 
