@@ -31,5 +31,6 @@ class Program
 			row.Table.Rows.Add(row);
 		}
 		output.WriteXml(Console.Out);
+		Console.WriteLine();
 	}
 }
