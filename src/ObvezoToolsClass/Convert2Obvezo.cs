@@ -22,30 +22,20 @@ namespace Obvezo.Tools
         { }
         public Convert2Obvezo(DataSet set, DataRow row, OracleConnection _OracleDB,ObvezoReptServBLClient _proxy)
         { 
-            DataSet OBVEZO_WZTAB = new DataSet();
-            DataSet INTEXMAPSet = new DataSet();
-           
             OracleDB = _OracleDB;
             proxy = _proxy;
             INTEXDBC = new OBVEZO.DataBase.Tools.INTEXDBC(OracleDB, proxy);
             SetExt = set;
 
-            OBVEZO_WZTAB = Obvezo_MAP();
-            SetExt.Merge(OBVEZO_WZTAB);
+            SetExt.Merge(Obvezo_MAP());
         }
 
         public DataSet Obvezo_MAP()
         { 
-            DataSet dsQuery = new DataSet();
-            DataSet OBVEZOData = new DataSet();
-            DataSet ds = new DataSet();
             String wztabname = "OBVEZO_MAP";
 
             DataSet SetRule = SetExt;
-            DataTable dtINTEXMAP = new DataTable();
-            dtINTEXMAP = SetRule.Tables[wztabname];
-
-            string Querystr = "";
+            DataTable dtINTEXMAP = SetRule.Tables[wztabname];
 
             DataSet INTEXMAPSet = new DataSet();
             DataTable dtTemp = new DataTable();
@@ -86,22 +76,16 @@ namespace Obvezo.Tools
         {
           // CADFIELD, CADFILE, CONVERTER,DATATYE,DATALENGTH, DEFAULT
             String strConvertType = dwRule["CONVERTER"].ToString().Trim();
-            string strOutFiled="";
             string strInputFiled = "";
             string strInputExTable = "";
             string strOutFile = "";
             string strInputTable = "";
 
-            String dbtype = "";
             int  Length = 0;
             Object Value_Out = "";
-            string Value_Out2 = "";
             String Dattype = "";
-            bool isDefalt = false;
             int  strpart= 1;
             String strprefix;
-	        string strsuffix ;
-	        string strfill ;
             strOutFile = dwRule["FIELD"].ToString().Trim();
             strInputFiled = dwRule["CADFIELD"].ToString().Trim();
             strInputTable = dwRule["CADFILE"].ToString().Trim();
@@ -125,7 +109,6 @@ namespace Obvezo.Tools
                 case "DEFAULT":
                     if (strInputTable == "INTEXDEFAULT")
                     {
-                        isDefalt = true;
                         Value_Out = dwRule["DEFAULT"].ToString().Replace("@"," ");
                    }
                     Value_Out = MeetYourLength((String)Value_Out, Length, Dattype);
@@ -133,7 +116,6 @@ namespace Obvezo.Tools
                 case "BYTE":
                     if (strInputTable == "INTEXDEFAULT")
                     {
-                        isDefalt = true;
                         Value_Out = Encoding.ASCII.GetBytes(dwRule["DEFAULT"].ToString());
                    }
                     break;
@@ -396,7 +378,6 @@ namespace Obvezo.Tools
             string strInputTable2;
             string strInputFiled4;
             string strOutputValue;
-            string strFill = "";
             int strLength=1;
 
             strInputTable1=dwRule["VALUE1"].ToString().Trim();
@@ -417,9 +398,7 @@ namespace Obvezo.Tools
             string Value_Out="";
             string strInputFiled;
             string strInputFiled2;
-            string strFill;
             string strOutputValue;
-            string strInputValue = "";
             int strLength=1;
             dwData = GetDataRow(dwData, tbData, exttb);
             strInputFiled=dwRule["VALUE1"].ToString();
@@ -434,8 +413,6 @@ namespace Obvezo.Tools
         {
             string Value_Out = Today;
             string strInputFiled;
-            int strLength = 1;
-            DateTime currTime;
             dwData = GetDataRow(dwData, tbData, exttb);
             strInputFiled = dwRule["VALUE1"].ToString();
             String strTemp = dwData[strInputFiled].ToString();
@@ -478,7 +455,7 @@ namespace Obvezo.Tools
             {
                 dwData = GetDataRow(dwData, tbData, exttb);
             }
-            catch (Exception ee)
+            catch (Exception)
             {
                 Value_Out = strDef.PadRight(100, ' ');
                 if (Value_Out.Length > strLength) Value_Out = Left(Value_Out, strLength);
@@ -515,10 +492,7 @@ namespace Obvezo.Tools
             string strInputFiled;
             string strTable;
             string strTable2;
-            string strInputFiled2;
             int strLength=1;
-            String temp;
-            DataRow dw2;
             Value_Out = "F99999";
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
             string value2=dwRule["VALUE2"].ToString().Trim();
@@ -545,7 +519,6 @@ namespace Obvezo.Tools
         {
             string Value_Out="";
             string strInputFiled;
-            string strInputFiled2;
             string strInputFiled3;
             string strInputFiled4;
             int strLength=1;
@@ -569,7 +542,6 @@ namespace Obvezo.Tools
         {
             string Value_Out = "";
             string strInputFiled;
-            string strInputFiled2;
             string strInputFiled3;
             string strInputFiled4;
             int strLength = 1;
@@ -600,8 +572,8 @@ namespace Obvezo.Tools
            }
            else
            {
-              Value_out = Convert.ToDouble(Value_in1 / Value_in2 - 1.0) * strInputFiled3;
-              strOutvalue = Math.Round(Value_out, 0).ToString(); ;
+              Value_out = (Value_in1 / Value_in2 - 1.0) * strInputFiled3;
+              strOutvalue = Math.Round(Value_out, 0).ToString();
                return strOutvalue;
            }
            
@@ -612,7 +584,6 @@ namespace Obvezo.Tools
             Double Value_in1;
             double Value_in2;
             double strInputFiled3 = 1.0;
-            double Value_out = 0;
             Value_in1 = Convert.ToDouble(dwData[dwRule["VALUE1"].ToString()].ToString());
             Value_in2 = Convert.ToDouble(dwData[dwRule["VALUE2"].ToString()].ToString());
             strInputFiled3 = Convert.ToDouble(dwRule["VALUE3"].ToString());
@@ -622,7 +593,7 @@ namespace Obvezo.Tools
             }
             else
             {
-                strOutvalue = (Convert.ToDouble(Value_in1 / Value_in2) * strInputFiled3).ToString();
+                strOutvalue = (Value_in1 / Value_in2 * strInputFiled3).ToString();
                 return strOutvalue;
             }
 
@@ -631,8 +602,6 @@ namespace Obvezo.Tools
         public string SDKEY1(DataRow dwData, DataRow dwRule, string tbData, string exttb)
         {
             string strOutvalue ="0";
-            string strInputFiled;
-            string strInputFiled2;
             string strInputFiled3;
             string strInputFiled4;
             string strInputFiled5;
@@ -720,14 +689,13 @@ namespace Obvezo.Tools
         {
             string strOutvalue = "";
             string strInputFiled;
-            string strInputFiled2;
             double strTemp = 1.0;
             String strDefault = dwRule["DEFAULT"].ToString();
             try
             {
                 dwData = GetDataRow(dwData, tbData, exttb);
             }
-            catch (Exception ee)
+            catch (Exception)
             {
 
                 return strDefault;
@@ -781,7 +749,6 @@ namespace Obvezo.Tools
             string strInputFiled2;
             string strInputFiled3;
             string strInputFiled4;
-            int strLength=1;
             strInputFiled = dwRule["VALUE1"].ToString().Trim();
             if (strInputFiled == "") return "0";
             strInputFiled2 = dwRule["VALUE2"].ToString().Trim();
@@ -790,7 +757,6 @@ namespace Obvezo.Tools
             strInputFiled4 = dwRule["VALUE4"].ToString().Trim();
             DataRow dwInput1 = GetDataRow(dwData, tbData, strInputFiled);
             DataRow dwInput2;
-            string Value_Out;
             string strInputValue=dwInput1[strInputFiled2].ToString();
              if (strInputValue=="") strInputValue="0";
             dwInput2 = GetDataRow(dwData, tbData, strInputFiled3);
@@ -805,7 +771,6 @@ namespace Obvezo.Tools
             string strOutvalue = "0";
             double Value_in ;
             double strTemp = 1.0;
-            Double Value_out;
             strTemp = Convert.ToDouble(dwRule["VALUE1"].ToString());
             Value_in=Convert.ToDouble(dwData[dwRule["VALUE2"].ToString()].ToString());
             if (Value_in == 0)
@@ -814,7 +779,7 @@ namespace Obvezo.Tools
             }
             else
             {
-                strOutvalue = Convert.ToDouble(strTemp / Value_in).ToString();
+                strOutvalue = (strTemp / Value_in).ToString();
 
                 return strOutvalue;
             }
@@ -830,7 +795,6 @@ namespace Obvezo.Tools
             string strInputFiled3;
             string strInputFiled4;
               string strInputFiled5;
-            int strLength=1;
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
             if (strInputFiled == "") return "0";
             strInputFiled2 = dwRule["VALUE2"].ToString().Trim();
@@ -841,7 +805,6 @@ namespace Obvezo.Tools
             DataRow dwInput1 = GetDataRow(dwData, tbData, strInputFiled);
             DataRow dwInput2;
             string temp=dwInput1[strInputFiled2].ToString();
-            string Value_Out;
              if (temp=="") temp="0";
             dwInput2 = GetDataRow(dwData, tbData, strInputFiled3);
             strTemp = Convert.ToDouble(dwInput2[strInputFiled4].ToString());
@@ -854,13 +817,11 @@ namespace Obvezo.Tools
         public string LWEIGHT(DataRow dwData, DataRow dwRule, string tbData, string exttb)
         {
             string strOutvalue = "";
-            double strTemp = 1.0;
             string strInputFiled;
             string strInputFiled2;
             string strInputFiled3;
             string strInputFiled4;
             string strInputFiled5;
-            int strLength = 1;
             strInputFiled = dwRule["VALUE1"].ToString().Trim();
             if (strInputFiled == "") return "0";
             strInputFiled2 = dwRule["VALUE2"].ToString().Trim();
@@ -871,8 +832,6 @@ namespace Obvezo.Tools
             DataRow dwInput1 = GetDataRow(dwData, tbData, strInputFiled);
             DataRow dwInput2;
             string temp = dwInput1[strInputFiled2].ToString();
-            string Value_Out;
-            string strInputValue;
             if (temp == "") temp = "0";
             string temp3= dwInput1[strInputFiled3].ToString();
             dwInput2 = GetDataRow(dwData, tbData, strInputFiled4);
@@ -885,13 +844,7 @@ namespace Obvezo.Tools
         public string EQ(DataRow dwData, DataRow dwRule, string tbData, string exttb)
         {
             string strOutvalue = "";
-            double strTemp = 1.0;
             string strInputFiled;
-            string strInputFiled2;
-            string strInputFiled3;
-            string strInputFiled4;
-              string strInputFiled5;
-            int strLength=1;
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
             if (strInputFiled == "") return "0";
             strOutvalue = dwData[strInputFiled].ToString();
@@ -899,14 +852,11 @@ namespace Obvezo.Tools
         }
         public string LWBPOS(DataRow dwData, DataRow dwRule, string tbData, string exttb)
         {
-            string strOutvalue = "";
-            double strTemp = 1.0;
             string strInputFiled;
             string strInputFiled2;
             string strInputFiled3;
-            int strLength=1;
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
-            DataRow dwInput1,dwInput2;
+            DataRow dwInput1;
             if (strInputFiled == "") return "0";
             strInputFiled2 = dwRule["VALUE2"].ToString().Trim();
             strInputFiled3 = dwRule["VALUE3"].ToString().Trim();
@@ -924,7 +874,6 @@ namespace Obvezo.Tools
 
         public string LBELEG(DataRow dwData, DataRow dwRule, string tbData, string exttb)
         {
-            string strOutvalue = "";
             DataSet ds = INTEXDBC.QueryWBBEW(null, 1);
 
             
@@ -939,9 +888,8 @@ namespace Obvezo.Tools
             string strInputFiled3;
             int strLength=1;
             string strOutvalue = "";
-            double strTemp = 1.0;
             strInputFiled=dwRule["VALUE1"].ToString().Trim();
-            DataRow dwInput1,dwInput2;
+            DataRow dwInput1;
             if (strInputFiled == "") return "0";
             strInputFiled2 = dwRule["VALUE2"].ToString().Trim();
             strInputFiled3 = dwRule["VALUE3"].ToString().Trim();
@@ -968,7 +916,6 @@ namespace Obvezo.Tools
     {
         string Value_Out="";
         string strInputFiled;
-        string strTemp;
         
         int strLength=1;
         dwData = GetDataRow(dwData, tbData, exttb);
@@ -1061,9 +1008,6 @@ namespace Obvezo.Tools
            string strOutFiled = "CAD";
            string strInputFiled;
            string strInputFiled2;
-           String sql;
-           DataSet ds = new DataSet();
-           int strLength =1;
            dwData = GetDataRow(dwData, tbData, exttb);
            if (dwData == null)
            {
@@ -1097,8 +1041,6 @@ namespace Obvezo.Tools
         public string  ROWCOUNT(DataRow dwData, DataRow dwRule, string tbData, string exttb)
        {
            string strOutFiled = "CAD";
-           int Intrint = 1;
-           string  strInputFiled;
            DataTable dtInput;
            dtInput = SetExt.Tables[dwRule["CADFILE"].ToString()];
            String strtemp1 = dwRule["VALUE1"].ToString();
