@@ -78,7 +78,7 @@ namespace Obvezo.Tools
             String strConvertType = dwRule["CONVERTER"].ToString().Trim();
             string strInputFiled = "";
             string strInputExTable = "";
-            string strOutFile = "";
+            string strOutField = "";
             string strInputTable = "";
 
             int  Length = 0;
@@ -86,7 +86,7 @@ namespace Obvezo.Tools
             String Dattype = "";
             int  strpart= 1;
             String strprefix;
-            strOutFile = dwRule["FIELD"].ToString().Trim();
+            strOutField = dwRule["FIELD"].ToString().Trim();
             strInputFiled = dwRule["CADFIELD"].ToString().Trim();
             strInputTable = dwRule["CADFILE"].ToString().Trim();
 
@@ -100,7 +100,7 @@ namespace Obvezo.Tools
              }
             strpart = Convert.ToInt16(dwRule["PART"].ToString());
 
-            if (strOutFile == "VKKDECKPROZ")
+            if (strOutField == "VKKDECKPROZ")
             {
                 Console.Write("VKKDECKPROZ") ;
             }
@@ -330,22 +330,22 @@ namespace Obvezo.Tools
             {
                 if (strpart > 1)
                 {
-                    strprefix = dwObvezo[strOutFile].ToString();
+                    strprefix = dwObvezo[strOutField].ToString();
                     Value_Out = strprefix + Value_Out;
                     
                 }
 
-                if (!dwObvezo.Table.Columns.Contains(strOutFile))
+                if (!dwObvezo.Table.Columns.Contains(strOutField))
                 {
                     switch (Dattype)
                     {
-                        case "RAW": dwObvezo.Table.Columns.Add(strOutFile, typeof(byte[])); break;
-                        case "NUMBER": dwObvezo.Table.Columns.Add(strOutFile, typeof(decimal)); break;
-                        default: dwObvezo.Table.Columns.Add(strOutFile); break;
+                        case "RAW": dwObvezo.Table.Columns.Add(strOutField, typeof(byte[])); break;
+                        case "NUMBER": dwObvezo.Table.Columns.Add(strOutField, typeof(decimal)); break;
+                        default: dwObvezo.Table.Columns.Add(strOutField); break;
                     }
 
                 }
-                dwObvezo[strOutFile] = Value_Out;
+                dwObvezo[strOutField] = Value_Out;
                 
             }
             return Value_Out;
