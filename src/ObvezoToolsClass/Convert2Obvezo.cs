@@ -428,7 +428,7 @@ namespace Obvezo.Tools
 
            if (Value_Out == "") { Value_Out = Today; }
             if (Value_Out.Contains(":") || Value_Out.Contains("/") || Value_Out.Length < 8)
-            { Value_Out = DateTime.Now.Year.ToString() + Right("00" + DateTime.Now.Month.ToString(), 2) + Right("00" + DateTime.Now.Day.ToString(), 2);}
+            { Value_Out = Today;}
             return Value_Out;
         }
         public object  LBYTE(DataRow dwData,DataRow dwRule,string tbData, string exttb)
