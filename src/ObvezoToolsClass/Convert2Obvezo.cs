@@ -1005,7 +1005,7 @@ namespace Obvezo.Tools
        }
        public string  GetHRSTAMM(DataRow dwData, DataRow dwRule, string tbData, string exttb)
        {
-           string strOutFiled = "CAD";
+           string strOutvalue = "CAD";
            string strInputFiled;
            string strInputFiled2;
            dwData = GetDataRow(dwData, tbData, exttb);
@@ -1031,16 +1031,16 @@ namespace Obvezo.Tools
            {
            if (setResult.Tables[0].Rows.Count > 0)
            {
-              strOutFiled= setResult.Tables[0].Rows[0]["HRBENID"].ToString();
+              strOutvalue= setResult.Tables[0].Rows[0]["HRBENID"].ToString();
            }
            }
-           return strOutFiled;
+           return strOutvalue;
 
        }
 
         public string  ROWCOUNT(DataRow dwData, DataRow dwRule, string tbData, string exttb)
        {
-           string strOutFiled = "CAD";
+           string strOutvalue = "CAD";
            DataTable dtInput;
            dtInput = SetExt.Tables[dwRule["CADFILE"].ToString()];
            String strtemp1 = dwRule["VALUE1"].ToString();
@@ -1049,9 +1049,9 @@ namespace Obvezo.Tools
                from dwExt in dtInput.AsEnumerable()
                where dwExt[strtemp1].ToString() == strRow 
                select dwExt;
-           strOutFiled = rowsdat.Count().ToString();
+           strOutvalue = rowsdat.Count().ToString();
           
-           return strOutFiled;
+           return strOutvalue;
 
        }
 
